@@ -1,0 +1,9 @@
+namespace Light.EXP.DataAccess.User
+{
+    /// <summary>
+    /// 用户数据处理类
+    /// </summary>
+    public class UserSQLHandle : UserInterface
+    {
+    }
+}
