@@ -64,7 +64,12 @@ class Session
                 switch (header[0])
                 {
                     case 0x12: Send(new byte[] { 0x01, 0x00, 0x06, 0x00, 0x01, 0xFF, 0x02 }); break;  // ENCRYPTION: ENCRYPT_NOT_SUP
-                    case 0x10: Login(body.ToArray()); break;
+                    case 0x10:
+                        if (!Login(body.ToArray()))
+                        {
+                            return;
+                        }
+                        break;
                     case 0x03: Rpc(body.ToArray()); break;
                     default: throw new NotSupportedException("TDS packet type 0x" + header[0].ToString("X2"));
                 }
@@ -84,7 +89,10 @@ class Session
         }
     }
 
-    void Login(byte[] d)
+    /// <summary>
+    /// 以登录的用户名、密码和数据库登录 MariaDB;失败时送回 ERROR
+    /// </summary>
+    bool Login(byte[] d)
     {
         byte[] password = new byte[BitConverter.ToUInt16(d, 46) * 2];
         for (int i = 0; i < password.Length; i++)
@@ -108,7 +116,7 @@ class Session
             Error(w, 18456, e.Message, 14);
             Done(w, 0xFD, 0x02, 0);
             Send(w);
-            throw new EndOfStreamException();
+            return false;
         }
         w.Write((byte)0xE3);  // ENVCHANGE: SQL 排序规则
         w.Write((ushort)8);
@@ -125,6 +133,7 @@ class Session
         });
         Done(w, 0xFD, 0, 0);
         Send(w);
+        return true;
     }
 
     void Rpc(byte[] d)
