@@ -118,12 +118,13 @@ class Session
             Send(w);
             return false;
         }
-        w.Write((byte)0xE3);  // ENVCHANGE: SQL 排序规则
-        w.Write((ushort)8);
-        w.Write((byte)7);
-        w.Write((byte)5);
-        w.Write(Collation);
-        w.Write((byte)0);
+        Sized(w, 0xE3, b =>  // ENVCHANGE: SQL 排序规则
+        {
+            b.Write((byte)7);
+            b.Write((byte)5);
+            b.Write(Collation);
+            b.Write((byte)0);
+        });
         Sized(w, 0xAD, b =>  // LOGINACK
         {
             b.Write((byte)1);
