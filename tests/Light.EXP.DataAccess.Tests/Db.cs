@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
+using System.Data.SqlClient;
 using System.Linq;
 using MySqlConnector;
 
@@ -37,6 +38,18 @@ namespace Light.EXP.DataAccess.Tests
                                           "ReceiveGoodsAddr, SendGoodsDate, State, TransferStation) " +
                                           "VALUES (@p0, '张三', '李四', @p1, @p2, @p3, '未到', @p4); SELECT LAST_INSERT_ID()",
                                           code, sendAddr, receiveAddr, sendDate, transferStation));
+        }
+
+        /// <summary>
+        /// 比连接池的上限多调用一次:调用若不归还连接,最后一次取不到连接而失败
+        /// </summary>
+        public static void PastThePool(Action call)
+        {
+            int maxPoolSize = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["EXP"].ConnectionString).MaxPoolSize;
+            for (int i = 0; i <= maxPoolSize; i++)
+            {
+                call();
+            }
         }
 
         public static List<object> Column(DataSet ds, string name)

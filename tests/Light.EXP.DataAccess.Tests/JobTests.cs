@@ -38,6 +38,7 @@ namespace Light.EXP.DataAccess.Tests
             string start = Db.Unique("上海");
             int pkId = handle.CreateLineInfor(new LineInfor { StartStation = start, EndStation = "北京", Distance = 1200.5, FetchTime = 2.5 });
             LineInfor line = handle.GetLineInfor(pkId);
+            Db.PastThePool(() => handle.GetLineInfor(pkId));
             Assert.Equal((start, "北京", 1200.5, 2.5), (line.StartStation, line.EndStation, line.Distance, line.FetchTime));
             Assert.True(handle.UpdateLineInfor(new LineInfor { PKId = pkId, StartStation = start, EndStation = "天津", Distance = 120, FetchTime = 1 }));
             long count = 0;
@@ -55,6 +56,7 @@ namespace Light.EXP.DataAccess.Tests
             int pkId = handle.CreateCompanyInfor(new CompanyInfor { City = city, CompanyName = "顺达物流", LinkPhone = "0571-1234", DetailAddress = "文一路 1 号" });
             Assert.True(handle.UpdateCompanyInfor(new CompanyInfor { PKId = pkId, City = city, CompanyName = "顺达快运", LinkPhone = "0571-5678", DetailAddress = "文一路 2 号" }));
             CompanyInfor company = handle.GetCompanyInfor(pkId);
+            Db.PastThePool(() => handle.GetCompanyInfor(pkId));
             Assert.Equal((city, "顺达快运", "0571-5678", "文一路 2 号"), (company.City, company.CompanyName, company.LinkPhone, company.DetailAddress));
             long count = 0;
             DataTable found = handle.GetCompanyInfors(city, "快运", 1, 10, ref count).Tables[0];
@@ -76,6 +78,7 @@ namespace Light.EXP.DataAccess.Tests
             driverReturn.CheckGoodsRecord = "破损";
             Assert.True(handle.UpdateDriverReturn(driverReturn));
             DriverReturn read = handle.GetDriverReturn(driverReturn.PKId);
+            Db.PastThePool(() => handle.GetDriverReturn(driverReturn.PKId));
             Assert.Equal((code, "王师傅", "破损", "李四", received), (read.GoodsRevertCode, read.DriverName, read.CheckGoodsRecord, read.ReceiveGoodsPerson, read.ReceiveGoodsDate));
             long count = 0;
             DataTable found = handle.GetDriverReturns(code, "王", received, received, 1, 10, ref count).Tables[0];
@@ -117,6 +120,7 @@ namespace Light.EXP.DataAccess.Tests
             transferInfor.TransferFee = "350";
             Assert.True(handle.UpdateTransferInfor(transferInfor));
             TransferInfor read = handle.GetTransferInfor(transferInfor.PKId);
+            Db.PastThePool(() => handle.GetTransferInfor(transferInfor.PKId));
             Assert.Equal((code, "西宁", "合格", checkTime, "按时", "青海物流", "西宁市", "0971-1", "350", "QH1"),
                          (read.GoodsBillCode, read.TransferStation, read.TransferCheck, read.CheckTime, read.Description,
                           read.TransferCompany, read.TransferAddr, read.TransferStationTel, read.TransferFee, read.AfterTransferBill));

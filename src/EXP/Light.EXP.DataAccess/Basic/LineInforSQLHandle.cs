@@ -60,6 +60,7 @@ namespace Light.EXP.DataAccess.Basic
                 jobNumScopeInfo.Distance = Convert.ToDouble(rdr["distance"]);
                 jobNumScopeInfo.FetchTime = Convert.ToDouble(rdr["fetchTime"]);
             }
+            rdr.Close();
             return jobNumScopeInfo;
         }
 

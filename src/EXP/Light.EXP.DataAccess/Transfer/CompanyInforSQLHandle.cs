@@ -59,6 +59,7 @@ namespace Light.EXP.DataAccess.Transfer
                 companyInfor.LinkPhone = rdr["LinkPhone"] == System.DBNull.Value ? "" : rdr["LinkPhone"].ToString();
                 companyInfor.DetailAddress = rdr["DetailAddress"] == System.DBNull.Value ? "" : rdr["DetailAddress"].ToString();
             }
+            rdr.Close();
             return companyInfor;
         }
 

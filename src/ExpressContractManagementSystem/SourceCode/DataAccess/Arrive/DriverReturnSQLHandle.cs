@@ -71,6 +71,7 @@ namespace Light.EXP.DataAccess.Arrive
                 driverReturn.ReceiveGoodsPerson = dataReader["ReceiveGoodsPerson"].ToString();
                 driverReturn.ReceiveGoodsDate = Utility.ToDateTime(dataReader["ReceiveGoodsDate"].ToString());
             }
+            dataReader.Close();
             return driverReturn;
         }
 

@@ -86,6 +86,7 @@ namespace Light.EXP.DataAccess.Transfer
                 transferInfor.TransferFee = dataReader["TransferFee"] == DBNull.Value ? "" : dataReader["TransferFee"].ToString();
                 transferInfor.AfterTransferBill = dataReader["AfterTransferBill"] == DBNull.Value ? "" : dataReader["AfterTransferBill"].ToString();
             }
+            dataReader.Close();
             return transferInfor;
         }
 
