@@ -52,16 +52,16 @@ namespace Light.EXP.DataAccess.Basic
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int, 4)};
             parameters[0].Value = pkId;
             rdr = parentsClass.ExecuteDataReader("uspGetLineInfor", parameters);
-            LineInfor jobNumScopeInfo = new LineInfor();
+            LineInfor lineInfor = new LineInfor();
             if (rdr.Read())
             {
-                jobNumScopeInfo.StartStation = rdr["startStation"].ToString();
-                jobNumScopeInfo.EndStation = rdr["endStation"].ToString();
-                jobNumScopeInfo.Distance = Convert.ToDouble(rdr["distance"]);
-                jobNumScopeInfo.FetchTime = Convert.ToDouble(rdr["fetchTime"]);
+                lineInfor.StartStation = rdr["startStation"].ToString();
+                lineInfor.EndStation = rdr["endStation"].ToString();
+                lineInfor.Distance = Convert.ToDouble(rdr["distance"]);
+                lineInfor.FetchTime = Convert.ToDouble(rdr["fetchTime"]);
             }
             rdr.Close();
-            return jobNumScopeInfo;
+            return lineInfor;
         }
 
         /// <summary>
