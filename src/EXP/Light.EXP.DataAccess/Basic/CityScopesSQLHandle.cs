@@ -19,10 +19,10 @@ namespace Light.EXP.DataAccess.Basic
         /// <returns></returns>
         public DataSet GetCityScopes(int cityPKID)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@cityPKID", SqlDbType.Int, 4)};
             parameters[0].Value = cityPKID;
-            DataSet ds = parentsClass.ExecuteDataSet("uspGetCityScopes", parameters);
+            DataSet ds = helper.ExecuteDataSet("uspGetCityScopes", parameters);
             return ds;
         }
 
@@ -33,14 +33,14 @@ namespace Light.EXP.DataAccess.Basic
         /// <returns></returns>
         public Int32 CreateCityScope(CityScope cityScope)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = { new SqlParameter("@cityPKID", SqlDbType.Int, 4),
                                           new SqlParameter("@rangeCity", SqlDbType.NVarChar, 50),
                                           new SqlParameter("@PKID", SqlDbType.Int, 4)};
             parameters[0].Value = cityScope.CityPKID;
             parameters[1].Value = cityScope.RangeCity;
             parameters[2].Direction = ParameterDirection.Output;
-            parentsClass.ExecuteNonQuery("uspCreateCityScope", parameters);
+            helper.ExecuteNonQuery("uspCreateCityScope", parameters);
             return Convert.ToInt32(parameters[2].Value.ToString());
         }
 
@@ -52,14 +52,14 @@ namespace Light.EXP.DataAccess.Basic
         /// <returns></returns>
         public bool UpdateCityScope(CityScope cityScope)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int),
                                              new SqlParameter("@cityPKID", SqlDbType.Int, 4),
                                              new SqlParameter("@rangeCity", SqlDbType.NVarChar, 50)};
             parameters[0].Value = cityScope.PKId;
             parameters[1].Value = cityScope.CityPKID;
             parameters[2].Value = cityScope.RangeCity;
-            int result = int.Parse(parentsClass.ExecuteNonQuery("uspUpdateCityScope", parameters).ToString());
+            int result = int.Parse(helper.ExecuteNonQuery("uspUpdateCityScope", parameters).ToString());
             return (result == 0) ? true : false;
         }
 
@@ -70,10 +70,10 @@ namespace Light.EXP.DataAccess.Basic
         /// <returns></returns>
         public bool DeleteCityScope(int pkId)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int, 4)};
             parameters[0].Value = pkId;
-            return parentsClass.ExecuteNonQuery("uspDeleteCityScope", parameters) == 0 ? true : false;
+            return helper.ExecuteNonQuery("uspDeleteCityScope", parameters) == 0 ? true : false;
         }
     }
 }

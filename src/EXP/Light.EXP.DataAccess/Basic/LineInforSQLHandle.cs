@@ -24,7 +24,7 @@ namespace Light.EXP.DataAccess.Basic
         /// <returns></returns>
         public DataSet GetLineInfors(string startStation, string endStation, int pageIndex, int pageSize, ref long recordCount)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@startStation", SqlDbType.NVarChar, 50),
                                              new SqlParameter("@endStation", SqlDbType.NVarChar, 50),
                                              new SqlParameter("@pageIndex", SqlDbType.Int, 4),
@@ -35,7 +35,7 @@ namespace Light.EXP.DataAccess.Basic
             parameters[2].Value = pageIndex;
             parameters[3].Value = pageSize;
             parameters[4].Direction = ParameterDirection.Output;
-            DataSet ds = parentsClass.ExecuteDataSet("uspGetLineInfors", parameters);
+            DataSet ds = helper.ExecuteDataSet("uspGetLineInfors", parameters);
             recordCount = int.Parse(parameters[4].Value.ToString());
             return ds;
         }
@@ -47,11 +47,11 @@ namespace Light.EXP.DataAccess.Basic
         /// <returns></returns>
         public LineInfor GetLineInfor(int pkId)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlDataReader rdr = null;
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int, 4)};
             parameters[0].Value = pkId;
-            rdr = parentsClass.ExecuteDataReader("uspGetLineInfor", parameters);
+            rdr = helper.ExecuteDataReader("uspGetLineInfor", parameters);
             LineInfor lineInfor = new LineInfor();
             if (rdr.Read())
             {
@@ -71,7 +71,7 @@ namespace Light.EXP.DataAccess.Basic
         /// <returns></returns>
         public Int32 CreateLineInfor(LineInfor lineInfor)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@startStation", SqlDbType.NVarChar, 50),
                                              new SqlParameter("@endStation", SqlDbType.NVarChar, 50),
                                              new SqlParameter("@Distance", SqlDbType.Real),
@@ -82,7 +82,7 @@ namespace Light.EXP.DataAccess.Basic
             parameters[2].Value = lineInfor.Distance;
             parameters[3].Value = lineInfor.FetchTime;
             parameters[4].Direction = ParameterDirection.Output;
-            parentsClass.ExecuteNonQuery("uspCreateLineInfor", parameters);
+            helper.ExecuteNonQuery("uspCreateLineInfor", parameters);
             return Convert.ToInt32(parameters[4].Value.ToString());
         }
 
@@ -94,7 +94,7 @@ namespace Light.EXP.DataAccess.Basic
         /// <returns></returns>
         public bool UpdateLineInfor(LineInfor lineInfor)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int),
                                              new SqlParameter("@startStation", SqlDbType.NVarChar, 50),
                                              new SqlParameter("@endStation", SqlDbType.NVarChar, 50),
@@ -105,7 +105,7 @@ namespace Light.EXP.DataAccess.Basic
             parameters[2].Value = lineInfor.EndStation;
             parameters[3].Value = lineInfor.Distance;
             parameters[4].Value = lineInfor.FetchTime;
-            int result = int.Parse(parentsClass.ExecuteNonQuery("uspUpdateLineInfor", parameters).ToString());
+            int result = int.Parse(helper.ExecuteNonQuery("uspUpdateLineInfor", parameters).ToString());
             return (result == 0) ? true : false;
         }
 
@@ -116,10 +116,10 @@ namespace Light.EXP.DataAccess.Basic
         /// <returns></returns>
         public bool DeleteLineInfor(int pkId)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int, 4)};
             parameters[0].Value = pkId;
-            return parentsClass.ExecuteNonQuery("uspDeleteLineInfor", parameters) == 0 ? true : false;
+            return helper.ExecuteNonQuery("uspDeleteLineInfor", parameters) == 0 ? true : false;
         }
 
     }

@@ -23,7 +23,7 @@ namespace Light.EXP.DataAccess.Transfer
         /// <returns></returns>
         public DataSet GetCompanyInfors(string city, string companyName, int pageIndex, int pageSize, ref long recordCount)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@city", SqlDbType.NVarChar, 50),
                                              new SqlParameter("@companyName", SqlDbType.NVarChar, 50),
                                              new SqlParameter("@pageIndex", SqlDbType.Int, 4),
@@ -34,7 +34,7 @@ namespace Light.EXP.DataAccess.Transfer
             parameters[2].Value = pageIndex;
             parameters[3].Value = pageSize;
             parameters[4].Direction = ParameterDirection.Output;
-            DataSet ds = parentsClass.ExecuteDataSet("uspGetCompanyInfors", parameters);
+            DataSet ds = helper.ExecuteDataSet("uspGetCompanyInfors", parameters);
             recordCount = int.Parse(parameters[4].Value.ToString());
             return ds;
         }
@@ -46,11 +46,11 @@ namespace Light.EXP.DataAccess.Transfer
         /// <returns></returns>
         public CompanyInfor GetCompanyInfor(int pkId)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlDataReader rdr = null;
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int, 4)};
             parameters[0].Value = pkId;
-            rdr = parentsClass.ExecuteDataReader("uspGetCompanyInfor", parameters);
+            rdr = helper.ExecuteDataReader("uspGetCompanyInfor", parameters);
             CompanyInfor companyInfor = new CompanyInfor();
             if (rdr.Read())
             {
@@ -70,7 +70,7 @@ namespace Light.EXP.DataAccess.Transfer
         /// <returns></returns>
         public Int32 CreateCompanyInfor(CompanyInfor companyInfor)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@city", SqlDbType.NVarChar, 50),
                                              new SqlParameter("@companyName", SqlDbType.NVarChar, 50),
                                              new SqlParameter("@linkPhone", SqlDbType.NVarChar, 50),
@@ -81,7 +81,7 @@ namespace Light.EXP.DataAccess.Transfer
             parameters[2].Value = companyInfor.LinkPhone;
             parameters[3].Value = companyInfor.DetailAddress;
             parameters[4].Direction = ParameterDirection.Output;
-            parentsClass.ExecuteNonQuery("uspCreateCompanyInfor", parameters);
+            helper.ExecuteNonQuery("uspCreateCompanyInfor", parameters);
             return Convert.ToInt32(parameters[4].Value.ToString());
         }
 
@@ -93,7 +93,7 @@ namespace Light.EXP.DataAccess.Transfer
         /// <returns></returns>
         public bool UpdateCompanyInfor(CompanyInfor companyInfor)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int),
                                              new SqlParameter("@city", SqlDbType.NVarChar, 50),
                                              new SqlParameter("@companyName", SqlDbType.NVarChar, 50),
@@ -104,7 +104,7 @@ namespace Light.EXP.DataAccess.Transfer
             parameters[2].Value = companyInfor.CompanyName;
             parameters[3].Value = companyInfor.LinkPhone;
             parameters[4].Value = companyInfor.DetailAddress;
-            return parentsClass.ExecuteNonQuery("uspUpdateCompanyInfor", parameters) == 0 ? true : false;
+            return helper.ExecuteNonQuery("uspUpdateCompanyInfor", parameters) == 0 ? true : false;
         }
 
         /// <summary>
@@ -114,10 +114,10 @@ namespace Light.EXP.DataAccess.Transfer
         /// <returns></returns>
         public bool DeleteCompanyInfor(int pkId)
         {
-            SQLHelper parentsClass = new SQLHelper();
+            SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int, 4)};
             parameters[0].Value = pkId;
-            return parentsClass.ExecuteNonQuery("uspDeleteCompanyInfor", parameters) == 0 ? true : false;
+            return helper.ExecuteNonQuery("uspDeleteCompanyInfor", parameters) == 0 ? true : false;
         }
 
         /// <summary>
@@ -126,8 +126,8 @@ namespace Light.EXP.DataAccess.Transfer
         /// <returns></returns>
         public DataSet GetTransferCitys()
         {
-            SQLHelper parentsClass = new SQLHelper();
-            DataSet ds = parentsClass.ExecuteDataSet("uspGetTransferCitys", null);
+            SQLHelper helper = new SQLHelper();
+            DataSet ds = helper.ExecuteDataSet("uspGetTransferCitys", null);
             return ds;
         }
     }
