@@ -59,8 +59,7 @@ namespace Light.EXP.DataAccess.Basic
             parameters[0].Value = cityScope.PKId;
             parameters[1].Value = cityScope.CityPKID;
             parameters[2].Value = cityScope.RangeCity;
-            int result = int.Parse(helper.ExecuteNonQuery("uspUpdateCityScope", parameters).ToString());
-            return (result == 0) ? true : false;
+            return helper.ExecuteNonQuery("uspUpdateCityScope", parameters) == 0;
         }
 
         /// <summary>
@@ -73,7 +72,7 @@ namespace Light.EXP.DataAccess.Basic
             SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int, 4)};
             parameters[0].Value = pkId;
-            return helper.ExecuteNonQuery("uspDeleteCityScope", parameters) == 0 ? true : false;
+            return helper.ExecuteNonQuery("uspDeleteCityScope", parameters) == 0;
         }
     }
 }

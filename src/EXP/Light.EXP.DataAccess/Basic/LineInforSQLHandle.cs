@@ -105,8 +105,7 @@ namespace Light.EXP.DataAccess.Basic
             parameters[2].Value = lineInfor.EndStation;
             parameters[3].Value = lineInfor.Distance;
             parameters[4].Value = lineInfor.FetchTime;
-            int result = int.Parse(helper.ExecuteNonQuery("uspUpdateLineInfor", parameters).ToString());
-            return (result == 0) ? true : false;
+            return helper.ExecuteNonQuery("uspUpdateLineInfor", parameters) == 0;
         }
 
         /// <summary>
@@ -119,7 +118,7 @@ namespace Light.EXP.DataAccess.Basic
             SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int, 4)};
             parameters[0].Value = pkId;
-            return helper.ExecuteNonQuery("uspDeleteLineInfor", parameters) == 0 ? true : false;
+            return helper.ExecuteNonQuery("uspDeleteLineInfor", parameters) == 0;
         }
 
     }

@@ -104,7 +104,7 @@ namespace Light.EXP.DataAccess.Transfer
             parameters[2].Value = companyInfor.CompanyName;
             parameters[3].Value = companyInfor.LinkPhone;
             parameters[4].Value = companyInfor.DetailAddress;
-            return helper.ExecuteNonQuery("uspUpdateCompanyInfor", parameters) == 0 ? true : false;
+            return helper.ExecuteNonQuery("uspUpdateCompanyInfor", parameters) == 0;
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Light.EXP.DataAccess.Transfer
             SQLHelper helper = new SQLHelper();
             SqlParameter[] parameters = {new SqlParameter("@PKID", SqlDbType.Int, 4)};
             parameters[0].Value = pkId;
-            return helper.ExecuteNonQuery("uspDeleteCompanyInfor", parameters) == 0 ? true : false;
+            return helper.ExecuteNonQuery("uspDeleteCompanyInfor", parameters) == 0;
         }
 
         /// <summary>
