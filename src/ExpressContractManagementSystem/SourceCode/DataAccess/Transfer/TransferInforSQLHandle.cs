@@ -70,10 +70,7 @@ namespace Light.EXP.DataAccess.Transfer
                 transferInfor.TransferCheck = dataReader["TransferCheck"] == DBNull.Value ? "" : dataReader["TransferCheck"].ToString();
                 if (dataReader["CheckTime"] == DBNull.Value)
                 {
-                    DateTime defaultCheckTime;
-                    DateTime.TryParse("", out defaultCheckTime);
-                    transferInfor.CheckTime = defaultCheckTime;
-                    
+                    transferInfor.CheckTime = DateTime.MinValue;
                 }
                 else
                 {
